@@ -55,6 +55,7 @@ namespace PrintReceiverStarter
                 if (mutex.WaitOne(0, false))
                 {
                     Application.Run(new StarterForm(file));
+                    mutex.ReleaseMutex();
                 }
                 else
                 {

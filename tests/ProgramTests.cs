@@ -46,6 +46,25 @@ namespace PrintReceiverStarter.Tests
         }
 
         [Fact]
+        public void StartAfterReceiverWindowClosedIsFirstAgain()
+        {
+            string job = Path.GetTempFileName();
+            using (Mutex later = new Mutex(false, Resources.MUTEX_APP_STATER))
+            {
+                Thread first = new Thread(() => RunMain(job));
+                first.SetApartmentState(ApartmentState.STA);
+                first.Start();
+                Assert.True(SpinWait.SpinUntil(() => Application.OpenForms.Count == 1 && Application.OpenForms[0].IsHandleCreated, 10000));
+                Form form = Application.OpenForms[0];
+                form.Invoke(new Action(form.Close));
+                first.Join();
+                Assert.True(later.WaitOne(0, false));
+                later.ReleaseMutex();
+            }
+            Assert.False(File.Exists(job));
+        }
+
+        [Fact]
         public void StartWithoutExistingJobFileExitsAtOnce()
         {
             string job = Path.GetTempFileName();
