@@ -29,7 +29,7 @@ namespace PrintReceiverStarter
 			{
 			}
 		}
-		public static void SetAccessRuleFile(string targetFile, string identitiy)
+		public static void SetAccessRuleFile(string targetFile, string identity)
 		{
 			try
 			{
@@ -37,7 +37,7 @@ namespace PrintReceiverStarter
 				{
 					FileInfo fileInfo = new FileInfo(targetFile);
 					FileSecurity accessControl = fileInfo.GetAccessControl();
-					FileSystemAccessRule rule = new FileSystemAccessRule(identitiy, FileSystemRights.FullControl, AccessControlType.Allow);
+					FileSystemAccessRule rule = new FileSystemAccessRule(identity, FileSystemRights.FullControl, AccessControlType.Allow);
 					// The rule joins the rules already read, so existing entries remain when the
 					// set is written back.
 					accessControl.AddAccessRule(rule);
@@ -48,7 +48,7 @@ namespace PrintReceiverStarter
 			{
 			}
 		}
-		public static void SetAccessRuleDir(string targetDirectory, string identitiy)
+		public static void SetAccessRuleDir(string targetDirectory, string identity)
 		{
 			try
 			{
@@ -58,7 +58,7 @@ namespace PrintReceiverStarter
 					DirectorySecurity accessControl = directoryInfo.GetAccessControl();
 					// With no inheritance flags, the grant covers only the folder itself; files
 					// and subfolders inside it gain nothing from this rule.
-					FileSystemAccessRule rule = new FileSystemAccessRule(identitiy, FileSystemRights.FullControl, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow);
+					FileSystemAccessRule rule = new FileSystemAccessRule(identity, FileSystemRights.FullControl, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow);
 					accessControl.AddAccessRule(rule);
 					directoryInfo.SetAccessControl(accessControl);
 				}
