@@ -268,10 +268,10 @@ namespace PrintReceiverStarter
                 {
                     return null;
                 }
-                byte[] stbl = File.ReadAllBytes(registFileName);
-                if (stbl.Length > 0)
+                byte[] buff = File.ReadAllBytes(registFileName);
+                if (buff.Length > 0)
                 {
-                    string strReadValue = System.Text.Encoding.UTF8.GetString(stbl);
+                    string strReadValue = System.Text.Encoding.UTF8.GetString(buff);
                     // Stored value is valid only on the machine whose current drive serial equals
                     // the odd-position characters of the text.
                     string tempVolume = getDateOrVolumeNum(strReadValue, false);
@@ -299,22 +299,22 @@ namespace PrintReceiverStarter
             string tempValue = value.Replace(REG_VALUE_DATE_A, Resources.TXT_EMPTY);
             tempValue = tempValue.Replace(Resources.TXT_TRIAL_KEY_B, Resources.TXT_EMPTY);
             tempValue = tempValue.Replace("{", Resources.TXT_EMPTY);
-            char[] tempValue2 = tempValue.ToCharArray();
+            char[] tempChars = tempValue.ToCharArray();
             string returnvalue = "";
-            for (int i = 0; i < tempValue2.Length; i++)
+            for (int i = 0; i < tempChars.Length; i++)
             {
                 if (isDate)
                 {
                     if (i % 2 == 0)
                     {
-                        returnvalue += tempValue2[i];
+                        returnvalue += tempChars[i];
                     }
                 }
                 else
                 {
                     if (i % 2 != 0)
                     {
-                        returnvalue += tempValue2[i];
+                        returnvalue += tempChars[i];
                     }
                 }
 
@@ -359,10 +359,10 @@ namespace PrintReceiverStarter
                     // different file.
                     if (fileName.Equals(registFileName))
                     {
-                        byte[] stbl = File.ReadAllBytes(registFileName);
-                        if (stbl.Length > 0)
+                        byte[] buff = File.ReadAllBytes(registFileName);
+                        if (buff.Length > 0)
                         {
-                            result = System.Text.Encoding.UTF8.GetString(stbl);
+                            result = System.Text.Encoding.UTF8.GetString(buff);
                         }
                     }
                     else
