@@ -39,7 +39,6 @@ namespace PrintReceiverStarter
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.EnableVisualStyles();
             Application.DoEvents();
             // Without a job file argument that exists, the launcher exits before touching the
             // mutex, so it never blocks a later launch.
